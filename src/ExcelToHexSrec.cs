@@ -1,0 +1,441 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data;
+using System.Diagnostics;
+using System.Reflection;
+using OfficeOpenXml;
+using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Classes;
+using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Models;
+using Newtonsoft.Json;
+using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels;
+namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
+{
+    /// <summary>
+    /// Restores filter and sensor fusion settings in the view model from a configuration worksheet.
+    /// When no known filter has a sheet's coefficients, a numbered automatic filter is created from
+    /// them.
+    /// </summary>
+    public class ExcelToHexSrec
+    {
+        #region PrivateProperties
+        private readonly log4net.ILog log;
+        Dictionary<string, string> valuePairs = new Dictionary<string, string>();
+        #endregion
+        public ExcelToHexSrec()
+        {
+            log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);//For Logging
+        }
+
+        #region PublicProperties
+        public MainPageViewModel vm { get; set; }
+        #endregion
+
+        #region PublicMethods
+        /// <summary>
+        /// Get cell name for a label
+        /// </summary>
+        /// <param name="cellId">Cell ID</param>
+        /// <returns>Cell Info</returns>
+        private string GetCellInfo(string cellId, List<MenuItems> dynamicOptions)
+        {
+            // Flattens the selected options of every menu and keeps those whose LabelName equals
+            // cellId.
+            var optionList = dynamicOptions.SelectMany(bar => bar.SelectedOptions, (bar, foo) => new { bar, foo }).Where(c => c.foo.LabelName == cellId).Select(c => c.foo);
+
+            if (optionList == null) return "";
+
+            var option = optionList.FirstOrDefault();
+            // An empty string is returned when no option carries the label.
+            if (option == null) return "";
+
+            return option.CellName.ToString();
+        }
+        /// <summary>
+        /// Convert decimal number to hexadecimal
+        /// </summary>
+        /// <param name="value">Value</param>
+        /// <returns>Hexadecimal</returns>
+        private string ConvertIntToHex(string value)
+        {
+            // Formats an integer string as upper-case hex, e.g. "26" gives "0x1A".
+            return string.Format("0x{0:X}", System.Convert.ToInt32(value));
+        }
+
+        /// <summary>
+        /// Convert hexadecimal number to decimal
+        /// </summary>
+        /// <param name="value">Value</param>
+        /// <returns>Decimal</returns>
+        public string ConvertHexToInt(string value)
+        {
+            // Returns the decimal text of a hex string, e.g. "0x1A" gives "26". Callers compare
+            // this text with list Ids.
+            return (Convert.ToUInt32(value, 16).ToString());
+        }
+
+        public int ConvertHexToInteger(string value)
+        {
+            // Parses hex into a 16-bit value that is widened to int, e.g. "0x4" gives 4.
+            return(Convert.ToInt16(value, 16));
+        }
+
+        private void KillExcelProcess()
+        {
+            // Kill off any currently running Excel processes
+            Process[] proc = Process.GetProcessesByName("Excel");
+            // Every process named Excel is terminated, not only ones this tool started.
+            if (proc != null && proc.Count() > 0)
+            {
+                foreach (Process process in proc)
+                {
+                    process.Kill();// Kills all excels
+                    process.Close();
+                }
+            }
+        }
+
+        private void GetBesselFiltersFromExcel(ExcelWorksheet eWorkSheet)
+        {
+
+            // EnableFilters is set by CheckForFiltersCompatibility. The raw filter summary is
+            // loaded before matching so that GetFilterNameBasedOnCoef compares against current
+            // filters. The selection is made only after all three filter groups are read.
+            if (vm.EnableFilters)
+            {
+                vm.GetFiltersFromRawFile();
+                GetInclinationFilterFromExcel(eWorkSheet);
+                GetGyroFilterFromExcel(eWorkSheet);
+                GetAccelFilterFromExcel(eWorkSheet);
+
+                vm.MakeFilterSelected();
+                if (vm.ItemsList != null && vm.ItemsList.Modelfilter != null &&
+                    vm.ItemsList.Modelfilter.FusionFilter != null)
+                {
+                    // Going through double normalises the cell text, e.g. "0.50" becomes "0.5".
+                    var _weight = Convert.ToDouble((eWorkSheet.Cells[vm.ItemsList.Modelfilter.FusionFilter.WeightCellName].Value).ToString());
+                    vm.BesselFilterInst.SelKalmanWeightText = _weight.ToString();
+
+                    var _windowsize = Convert.ToDouble((eWorkSheet.Cells[vm.ItemsList.Modelfilter.FusionFilter.WindowSizeCellName].Value).ToString());
+                    vm.BesselFilterInst.SelWindowSizeText = _windowsize.ToString();
+                }
+            }
+
+            // The sensor fusion cell is read whether or not filters are enabled. Its hex value is
+            // matched against list Ids as a decimal string.
+            var fusion = (eWorkSheet.Cells["G25"].Value).ToString();
+            if (!string.IsNullOrEmpty(fusion)) 
+            {
+                string sensorFusionVal = ConvertHexToInt(fusion);
+
+                if(vm.SensorFusionList!=null){
+                    vm.SelSensorFusionlist = vm.SensorFusionList.FirstOrDefault(i => i.Id == sensorFusionVal);
+                }
+            }
+
+        }
+
+        private void CheckForFiltersCompatibility(ExcelWorksheet eWorkSheet)
+        {
+            string format = vm.ItemsList.Modelfilter.InclinationFilters.Cells.FirstOrDefault(i => i.Key == "formatCell").Value;
+            string order = vm.ItemsList.Modelfilter.InclinationFilters.Cells.FirstOrDefault(i => i.Key == "order").Value;
+
+            // An empty format cell key leaves EnableFilters unchanged.
+            if (!string.IsNullOrEmpty(format))
+            {
+                var excelFormat = (eWorkSheet.Cells[format].Value).ToString();
+                var excelOrder = (eWorkSheet.Cells[order].Value).ToString();
+
+                // Filters count as disabled when the format cell is "--", or when the format is
+                // "0xFF" and the order is "0xFFFFFFFF". The check is an exact string compare, so
+                // case and leading zeros matter.
+                if (excelFormat == "--" || (excelFormat == "0xFF" && excelOrder == "0xFFFFFFFF"))
+                    vm.EnableFilters = false;
+                else
+                    vm.EnableFilters = true;
+            }
+
+        }
+
+
+        private void GetInclinationFilterFromExcel(ExcelWorksheet eWorkSheet)
+        {
+            if (vm.ItemsList != null && vm.ItemsList.Modelfilter != null && vm.ItemsList.Modelfilter.InclinationFilters != null)
+            {
+                string format = vm.ItemsList.Modelfilter.InclinationFilters.Cells.FirstOrDefault(i => i.Key == "formatCell").Value;
+
+                var formatint = ConvertHexToInt((eWorkSheet.Cells[format].Value).ToString());
+
+                vm.BesselFilterInst.SelInclinationFormat = vm.BesselFilterInst.InclinationFormatList.FirstOrDefault(i => i.Id == formatint.ToString());
+                var filter = GetFilterName(eWorkSheet, vm.ItemsList.Modelfilter.InclinationFilters, "outputFilterCell", "order");
+
+                if (string.IsNullOrEmpty(filter))
+                {
+                    // The filter lists are reloaded so that FilterNames contains the new automatic
+                    // filter before the selection below. Without the reload the selection would
+                    // find nothing.
+                    filter = CreateAutoFilter(eWorkSheet, vm.ItemsList.Modelfilter.InclinationFilters, "outputFilterCell", "order");
+                    vm.GetFilters();
+                    vm.GetFiltersFromRawFile();
+                }
+                vm.BesselFilterInst.SelIncOutputFilter = vm?.FilterNames?.FirstOrDefault(i => i.Text == filter);
+
+            }
+        }
+
+
+
+        private void GetGyroFilterFromExcel(ExcelWorksheet eWorkSheet)
+        {
+            if (vm.ItemsList != null && vm.ItemsList.Modelfilter != null && vm.ItemsList.Modelfilter.GyroFilters != null)
+            {
+                string gyroOffCell = vm.ItemsList.Modelfilter.GyroFilters.Cells.FirstOrDefault(i => i.Key == "OffCell").Value;
+                string gyroOff = ConvertHexToInt((eWorkSheet.Cells[gyroOffCell].Value).ToString());
+                string gyroFormatCell = vm.ItemsList.Modelfilter.GyroFilters.Cells.FirstOrDefault(i => i.Key == "formatCell").Value;
+                var formatint = ConvertHexToInt((eWorkSheet.Cells[gyroFormatCell].Value).ToString());
+
+                // An Off value of 0 selects the "Off" format and disables the output filter. The
+                // format cell is still parsed above, so it must hold hex even when the filter is
+                // off.
+                if (gyroOff == "0")
+                {
+                    vm.BesselFilterInst.SelGyroFormat = vm.BesselFilterInst.GyroFormatList.FirstOrDefault(i => i.Id == "Off");
+                    vm.BesselFilterInst.IsSelGyroOutputFilterEnabled = false;
+                }
+                else
+                {
+                    vm.BesselFilterInst.SelGyroFormat = vm.BesselFilterInst.GyroFormatList.FirstOrDefault(i => i.Id == formatint.ToString());
+                    vm.BesselFilterInst.IsSelGyroOutputFilterEnabled = true;
+                }
+
+                string filterNameInput = GetFilterName(eWorkSheet, vm.ItemsList.Modelfilter.GyroFilters, "inputFilterCoefCell", "inputFilterOrderCell");
+
+                if (string.IsNullOrEmpty(filterNameInput))
+                {
+                    filterNameInput = CreateAutoFilter(eWorkSheet, vm.ItemsList.Modelfilter.GyroFilters, "inputFilterCoefCell", "inputFilterOrderCell");
+                    vm.GetFilters();
+                    vm.GetFiltersFromRawFile();
+                }
+                vm.BesselFilterInst.SelGyroInputFilter = vm?.FilterNames?.FirstOrDefault(i => i.Text == filterNameInput);
+
+
+                string filterNameOutput = GetFilterName(eWorkSheet, vm.ItemsList.Modelfilter.GyroFilters, "outputFilterCoefCell", "outputFilterOrderCell");
+
+                if (string.IsNullOrEmpty(filterNameOutput))
+                {
+                    filterNameOutput = CreateAutoFilter(eWorkSheet, vm.ItemsList.Modelfilter.GyroFilters, "outputFilterCoefCell", "outputFilterOrderCell");
+                    vm.GetFilters();
+                    vm.GetFiltersFromRawFile();
+                }
+                vm.BesselFilterInst.SelGyroOutputFilter = vm?.FilterNames?.FirstOrDefault(i => i.Text == filterNameOutput);
+
+            }
+        }
+
+        private void GetAccelFilterFromExcel(ExcelWorksheet eWorkSheet)
+        {
+            if (vm.ItemsList != null && vm.ItemsList.Modelfilter != null && vm.ItemsList.Modelfilter.AccelFilters != null)
+            {
+                string accelOffCell = vm.ItemsList.Modelfilter.AccelFilters.Cells.FirstOrDefault(i => i.Key == "OffCell").Value;
+                string accelOff = ConvertHexToInt((eWorkSheet.Cells[accelOffCell].Value).ToString());
+
+                string accelFormatCell = vm.ItemsList.Modelfilter.AccelFilters.Cells.FirstOrDefault(i => i.Key == "formatCell").Value;
+                var formatint = ConvertHexToInt((eWorkSheet.Cells[accelFormatCell].Value).ToString());
+
+                // An Off value of 0 selects the "Off" format and disables the output filter. The
+                // format cell is parsed regardless.
+                if (accelOff == "0")
+                {
+                    vm.BesselFilterInst.SelAccelFormat = vm.BesselFilterInst.AccelFormatList.FirstOrDefault(i => i.Id == "Off");
+                    vm.BesselFilterInst.IsSelAccelOutputFilterEnabled = false;
+                }
+                else
+                {
+                    vm.BesselFilterInst.SelAccelFormat = vm.BesselFilterInst.AccelFormatList.FirstOrDefault(i => i.Id == formatint.ToString());
+                    vm.BesselFilterInst.IsSelAccelOutputFilterEnabled = true;
+                }
+
+                string filterInput = GetFilterName(eWorkSheet, vm.ItemsList.Modelfilter.AccelFilters, "inputFilterCoefCell", "inputFilterOrderCell");
+
+                if (string.IsNullOrEmpty(filterInput))
+                {
+                    filterInput = CreateAutoFilter(eWorkSheet, vm.ItemsList.Modelfilter.AccelFilters, "inputFilterCoefCell", "inputFilterOrderCell");
+                    vm.GetFilters();
+                    vm.GetFiltersFromRawFile();
+                }
+                vm.BesselFilterInst.SelAccelInputFilter = vm?.FilterNames?.FirstOrDefault(i => i.Text == filterInput);
+
+
+                string outputfilter = GetFilterName(eWorkSheet, vm.ItemsList.Modelfilter.AccelFilters, "outputFilterCoefCell", "outputFilterOrderCell");
+
+                if (string.IsNullOrEmpty(outputfilter))
+                {
+                    outputfilter = CreateAutoFilter(eWorkSheet, vm.ItemsList.Modelfilter.AccelFilters, "outputFilterCoefCell", "outputFilterOrderCell");
+                     vm.GetFilters();
+                    vm.GetFiltersFromRawFile();
+                }
+                vm.BesselFilterInst.SelAccelOutputFilter = vm?.FilterNames?.FirstOrDefault(i => i.Text == outputfilter);
+            }
+        }
+
+        private string GetFilterName(ExcelWorksheet eWorkSheet, Classes.Filter filterConfig, string filterCellName, string orderCellName)
+        {
+            string filterName = string.Empty;
+            var coefCellName = filterConfig.Cells.FirstOrDefault(i => i.Key == filterCellName).Value;
+            var orderCellKey = filterConfig?.Cells?.FirstOrDefault(i => i.Key == orderCellName).Value;
+
+            // When either cell key is missing no match is attempted and an empty name is returned.
+            // Callers then create an automatic filter.
+            if (!string.IsNullOrEmpty(coefCellName) && !string.IsNullOrEmpty(orderCellKey))
+            {
+                filterName = GetFilterNameBasedOnCoef(eWorkSheet, coefCellName, orderCellKey);
+            }
+
+            return filterName;
+        }
+
+        private string GetFilterNameBasedOnCoef(ExcelWorksheet eWorkSheet, string coefCell, string orderCell)
+        {
+            var filterName = string.Empty;
+            // The coefficient address must be a single column letter followed by the row. For
+            // example, "C40" gives column 'C' and row 40.
+            char firstcol = coefCell[0];
+            int row = Convert.ToInt16(coefCell.Substring(1, coefCell.Length - 1));
+            // The order cell is hex parsed as Int16, so it takes at most four hex digits. Values
+            // with the high bit set come back negative, e.g. "0xFFFF" gives -1.
+            int order = ConvertHexToInteger((eWorkSheet.Cells[orderCell].Value).ToString());
+
+            var ikstrValues = new List<double>();
+            // Six input coefficients sit in consecutive columns of the coefficient row, and five
+            // output coefficients sit on the next row starting at the same column. For example,
+            // "C40" reads C40..H40, then C41..G41.
+            for (int i = 0; i < 6; i++)
+            {
+                 ikstrValues.Add( Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
+                firstcol++;
+            }
+
+            firstcol = coefCell[0];
+            row++;
+
+            var okstrValues = new List<double>();
+            for (int i = 0; i < 5; i++)
+            {
+                okstrValues.Add(Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
+                firstcol++;
+            }
+
+            var comparer = new CoefComparer();
+
+            if (vm.FilterSummaryRaw?.Filters != null)
+            {
+                // Standard filters are tried first, then those with no type, then the rest such as
+                // automatic ones. The first match wins, so a standard filter is chosen over an
+                // automatic filter with the same coefficients.
+                foreach (var item in vm.FilterSummaryRaw?.Filters?.OrderByDescending(i=> i.Type == Constants.StandardFilter).ThenByDescending(i=>i.Type==null))
+                {
+                    int coefMatch = 0;
+                    int ocoefmatch = 0;
+                    for (int i = 0; i < ikstrValues.Count; i++)
+                    {
+                        // A coefficient matches when it agrees to 10 decimal places, so small
+                        // floating-point differences from the sheet text do not prevent a match.
+                        if(Math.Round(item.Coefficients.Ivals[i],10) == Math.Round(ikstrValues[i],10) || item.Coefficients.Ivals[i] == ikstrValues[i])
+                        coefMatch++;
+                    }
+
+                    for (int i = 0; i < okstrValues.Count; i++)
+                    {
+                        if (Math.Round(item.Coefficients.OVals[i], 10) == Math.Round(okstrValues[i], 10) || item.Coefficients.OVals[i] == okstrValues[i])
+                            ocoefmatch++;
+                    }
+
+                    if (coefMatch == ikstrValues.Count && ocoefmatch == okstrValues.Count && item.Order == order)
+                    {
+                        filterName = item.Name;
+                        break;
+                    }
+                }
+            }
+
+            return filterName;
+
+        }
+
+        /// <summary>
+        /// The next number is the count of automatic filters plus one, stepping past names already
+        /// taken. For example, with "-1" and "-3" present the count is 2, so 3 is tried, it is
+        /// taken, and 4 is used. Any exception yields 0.
+        /// </summary>
+        private int GenerateNextAutoFilterNo()
+        {
+            try
+            {
+                var existingCount = 0;
+                if (vm.FilterSummaryRaw != null && vm.FilterSummaryRaw.Filters != null)
+                {
+                    existingCount = vm.FilterSummaryRaw.Filters.Count(i => i.Type == Constants.AutoFilter_Type);
+                }
+
+                existingCount = existingCount + 1;
+
+                while (vm.FilterSummaryRaw.Filters.FirstOrDefault(i => i.Name == (Constants.Auto_Filter_Name+"-"+ existingCount)) != null)
+                {
+                    existingCount = existingCount + 1;
+                }
+
+                return existingCount;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
+        private string CreateAutoFilter(ExcelWorksheet eWorkSheet, Classes.Filter filterConfig, string coeffCellKeyName, string orderKeyName)
+        {
+
+            var coefCell = filterConfig.Cells?.FirstOrDefault(i => i.Key == coeffCellKeyName).Value;
+            var orderCell = filterConfig?.Cells?.FirstOrDefault(i => i.Key == orderKeyName).Value;
+            int autoNo = GenerateNextAutoFilterNo();
+            var FilterSummaryRawInst = new FilterSummaryModel()
+            {
+                Name = Constants.Auto_Filter_Name +"-"+ autoNo,
+                Id = Guid.NewGuid().ToString(),
+                Description = Messages.Auto_Filter_Desc,
+                Order = ConvertHexToInteger((eWorkSheet.Cells[orderCell].Value)?.ToString()),
+                Type = "AutoFilter",
+                CreatedDate = DateTime.Now
+            };
+
+            // This uses the same cell layout as GetFilterNameBasedOnCoef. Both must stay in step,
+            // or a re-imported sheet will not match the automatic filter created from it.
+            char firstcol = coefCell[0];
+            int row = Convert.ToInt16(coefCell.Substring(1, coefCell.Length - 1));
+
+            FilterSummaryRawInst.Ik0 = Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ik1 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 1)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ik2 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 2)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ik3 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 3)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ik4 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 4)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ik5 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 5)).ToString()}{row}"].Value).ToString());
+
+            firstcol = coefCell[0];
+            row = row + 1;
+            FilterSummaryRawInst.Ok1 = Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ok2 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 1)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ok3 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 2)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ok4 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 3)).ToString()}{row}"].Value).ToString());
+            FilterSummaryRawInst.Ok5 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 4)).ToString()}{row}"].Value).ToString());
+
+            // AddFilter adds the new filter to the collection. Callers reload the lists before
+            // selecting it by name.
+            vm.helper.AddFilter(FilterSummaryRawInst);
+            return FilterSummaryRawInst.Name;
+        }
+
+
+
+        #endregion
+    }
+}
