@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Data;
 using System.Diagnostics;
@@ -32,6 +33,16 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
         #endregion
 
         #region PublicMethods
+        public Dictionary<string, string> GetValuesFromHexSrecFile(string path)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool CreateHexSrecFile(bool isSrec, string path, ObservableCollection<DataList> list, List<MenuItems> menuItems, bool isDownload)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Get cell name for a label
         /// </summary>

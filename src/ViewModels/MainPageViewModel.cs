@@ -726,13 +726,13 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// match or no raw filters, an empty Filter is returned. Each stored filter must carry at
         /// least six Ivals and five OVals, since they are read by index.
         /// </summary>
-        private Filter GetFilterNameBasedOnCoef()
+        private Models.Filter GetFilterNameBasedOnCoef()
         {
 
             // The raw list is reloaded first so that filters saved since the last load are
             // compared too.
             GetFiltersFromRawFile();
-            Filter filter = new Filter();
+            Models.Filter filter = new Models.Filter();
             int filterOrderVal = this.FilterSummary.Order;
 
             List<double> filterCoefIvalList = new List<double>();
