@@ -206,6 +206,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
         private void FilterCreation_Click(object sender, RoutedEventArgs e)
         {
             frmMainContent.Source = new Uri(@"\Views\FilterCreation.xaml", UriKind.Relative);
+            frmMainContent.Visibility = Visibility.Visible;
             tabControl.Visibility = Visibility.Hidden;
             Maingrid.Visibility = Visibility.Hidden;
             settingsGrid.Visibility = Visibility.Hidden;

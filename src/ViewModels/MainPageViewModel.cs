@@ -2495,8 +2495,8 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                     FindFilterSumryPropAndSetvalue("OK" + i, 0);
                     FindFilterSumryPropAndSetvalue("IsIK" + i + "Enabled", false);
                     FindFilterSumryPropAndSetvalue("IsOK" + i + "Enabled", false);
-                    FindFilterSumryPropAndSetvalue("Ik" + i, 0);
-                    FindFilterSumryPropAndSetvalue("Ok" + i, 0);
+                    FindFilterSumryPropAndSetvalue("Ik" + i, 0d);
+                    FindFilterSumryPropAndSetvalue("Ok" + i, 0d);
                 }
             }
         }

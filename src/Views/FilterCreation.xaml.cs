@@ -37,7 +37,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Views
         }
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-
+            vm.AddNewFilter(null);
         }
         private void CancelClick(object sender, RoutedEventArgs e)
         {
