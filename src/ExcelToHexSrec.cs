@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Data;
 using System.Diagnostics;
 using System.Reflection;
 using OfficeOpenXml;
 using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Classes;
+using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers;
 using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Models;
 using Newtonsoft.Json;
 using SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels;
@@ -33,14 +35,166 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
         #endregion
 
         #region PublicMethods
+        /// <summary>
+        /// Reads a personality file (with an empty path, the default one) and returns, for every
+        /// option of the configuration, its LabelName and the value its control is built with.
+        /// The cells also go on a worksheet, from which the Model Filters selections are restored.
+        /// </summary>
+        /// <param name="path">Intel HEX or S-record file</param>
+        /// <returns>Values by LabelName</returns>
         public Dictionary<string, string> GetValuesFromHexSrecFile(string path)
         {
-            throw new NotImplementedException();
+            Dictionary<string, string> cells = HexSrecHelper.ReadCells(string.IsNullOrEmpty(path) ? Constants.DefaultHexFilePath : path);
+            using (ExcelPackage package = new ExcelPackage())
+            {
+                ExcelWorksheet eWorkSheet = package.Workbook.Worksheets.Add("Personality");
+                foreach (var cell in cells)
+                {
+                    eWorkSheet.Cells[cell.Key].Value = cell.Value;
+                }
+
+                foreach (SelectedOptions option in vm.ItemsList.MenuItems.SelectMany(i => i.SelectedOptions))
+                {
+                    string value;
+                    if (cells.TryGetValue(option.CellName, out value))
+                    {
+                        // Combo boxes and sliders are stored as hex; the broadcast rate cell holds
+                        // the slider's value.
+                        bool isNumber = option.ControlName == ControlConstants.ComboBox || option.ControlName == ControlConstants.Slider;
+                        valuePairs[option.LabelName] = isNumber ? ConvertHexToInt(value) : value;
+                    }
+                }
+
+                CheckForFiltersCompatibility(eWorkSheet);
+                GetBesselFiltersFromExcel(eWorkSheet);
+            }
+            return valuePairs;
         }
 
+        /// <summary>
+        /// Writes each summary row at the cell of its option, and the Model Filters cells, into a
+        /// personality file: S-records when isSrec, else Intel HEX. A download writes the same
+        /// file as a save.
+        /// </summary>
+        /// <returns>true when the file was written</returns>
         public bool CreateHexSrecFile(bool isSrec, string path, ObservableCollection<DataList> list, List<MenuItems> menuItems, bool isDownload)
         {
-            throw new NotImplementedException();
+            try
+            {
+                Dictionary<string, string> cells = new Dictionary<string, string>();
+                foreach (DataList row in list)
+                {
+                    string cellName = GetCellInfo(row.SectionName, menuItems);
+                    if (string.IsNullOrEmpty(cellName))
+                    {
+                        continue;
+                    }
+                    SelectedOptions option = menuItems.SelectMany(i => i.SelectedOptions).First(o => o.LabelName == row.SectionName);
+                    // The summary refresh keeps only the display text of the Sensor Fusion Model row.
+                    string value = row.Data ?? row.DisplayValue;
+                    if (option.ControlName == ControlConstants.ComboBox)
+                    {
+                        // The Model Filters tab stores the item's description, not its SubOption.
+                        value = ConvertIntToHex(vm.GetValue(value, option.SelectedSubOptions).SubOption ?? value);
+                    }
+                    else if (option.LabelName == Constants.CanBroadcastRate)
+                    {
+                        // The row holds milliseconds, ten times the slider's value.
+                        value = ConvertIntToHex((Convert.ToInt32(value) / 10).ToString());
+                    }
+                    else if (option.ControlName == ControlConstants.Slider)
+                    {
+                        value = ConvertIntToHex(ConvertHexToInt(value));
+                    }
+                    cells[cellName] = value;
+                }
+
+                AddModelFilterCells(cells);
+                HexSrecHelper.WriteCells(path, cells, isSrec);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                log.Info(ex.Message + "\n" + ex.InnerException + "\n" + ex.StackTrace);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The Model Filters cells, in the form that CheckForFiltersCompatibility and the three
+        /// filter readers parse. With filters off, only the marker that reads as off is written.
+        /// </summary>
+        private void AddModelFilterCells(Dictionary<string, string> cells)
+        {
+            ModelFilter modelFilter = vm.ItemsList.Modelfilter;
+            if (!vm.EnableFilters)
+            {
+                cells[CellOf(modelFilter.InclinationFilters, "formatCell")] = "0xFF";
+                cells[CellOf(modelFilter.InclinationFilters, "order")] = "0xFFFFFFFF";
+            }
+            else
+            {
+                BesselFilterModel filters = vm.BesselFilterInst;
+                cells[CellOf(modelFilter.InclinationFilters, "formatCell")] = FormatToHex(filters.SelInclinationFormat);
+                AddFilterCells(cells, modelFilter.InclinationFilters, "outputFilterCell", "order", filters.SelIncOutputFilter);
+                AddBroadcastCells(cells, modelFilter.GyroFilters, filters.SelGyroFormat, filters.SelGyroInputFilter, filters.SelGyroOutputFilter);
+                AddBroadcastCells(cells, modelFilter.AccelFilters, filters.SelAccelFormat, filters.SelAccelInputFilter, filters.SelAccelOutputFilter);
+                cells[modelFilter.FusionFilter.WeightCellName] = filters.SelKalmanWeightText;
+                cells[modelFilter.FusionFilter.WindowSizeCellName] = filters.SelWindowSizeText;
+            }
+
+            // Without a Sensor Fusion Model row (the summary drops it while filters are on) the
+            // Model Filters choice is kept.
+            if (!cells.ContainsKey("G25") && vm.SelSensorFusionlist?.Id != null)
+            {
+                cells["G25"] = ConvertIntToHex(vm.SelSensorFusionlist.Id);
+            }
+        }
+
+        private void AddBroadcastCells(Dictionary<string, string> cells, Classes.Filter section, TARSDataItem format, TARSDataItem inputFilter, TARSDataItem outputFilter)
+        {
+            cells[CellOf(section, "OffCell")] = format == null || format.Id == Constants.Filter_Off_Key ? "0x0" : "0x1";
+            cells[CellOf(section, "formatCell")] = FormatToHex(format);
+            AddFilterCells(cells, section, "inputFilterCoefCell", "inputFilterOrderCell", inputFilter);
+            AddFilterCells(cells, section, "outputFilterCoefCell", "outputFilterOrderCell", outputFilter);
+        }
+
+        /// <summary>
+        /// An Off format is written as 0: the Off cell, or for inclination the broadcast checkbox,
+        /// tells that it is off.
+        /// </summary>
+        private string FormatToHex(TARSDataItem format)
+        {
+            return format == null || format.Id == Constants.Filter_Off_Key ? "0x0" : ConvertIntToHex(format.Id);
+        }
+
+        /// <summary>
+        /// The order of the stored filter, its six input coefficients across the coefficient
+        /// cell's row and its five output ones across the next row.
+        /// </summary>
+        private void AddFilterCells(Dictionary<string, string> cells, Classes.Filter section, string coefCellKey, string orderCellKey, TARSDataItem selected)
+        {
+            FilterSummaryModel filter = vm.helper.GetFilterDetails(selected.Text);
+            cells[CellOf(section, orderCellKey)] = ConvertIntToHex(filter.Order.ToString());
+
+            string coefCell = CellOf(section, coefCellKey);
+            char firstcol = coefCell[0];
+            int row = Convert.ToInt16(coefCell.Substring(1));
+            double[] inputs = { filter.Ik0, filter.Ik1, filter.Ik2, filter.Ik3, filter.Ik4, filter.Ik5 };
+            double[] outputs = { filter.Ok1, filter.Ok2, filter.Ok3, filter.Ok4, filter.Ok5 };
+            for (int i = 0; i < inputs.Length; i++)
+            {
+                cells[$"{(char)(firstcol + i)}{row}"] = inputs[i].ToString("R", CultureInfo.InvariantCulture);
+            }
+            for (int i = 0; i < outputs.Length; i++)
+            {
+                cells[$"{(char)(firstcol + i)}{row + 1}"] = outputs[i].ToString("R", CultureInfo.InvariantCulture);
+            }
+        }
+
+        private static string CellOf(Classes.Filter section, string key)
+        {
+            return section.Cells.First(i => i.Key == key).Value;
         }
 
         /// <summary>

@@ -679,6 +679,10 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             // This condition is only for Broad Components Label, Dropdown columns and rows
             if (lbl != null)
             {
+                string SummaryLabelName = (lbl.Tag != null) ? (GetSummaryLabelFromTag(lbl.Tag.ToString())) : string.Empty;
+                // A nullable bool prints "True", "False", or an empty string for null. "True" is
+                // what the checkbox creation tests for when a value is loaded back.
+                mainWindowObj.AddDatatoList(GetLabelNameFromTag(lbl.Tag.ToString()), cb.IsChecked.ToString(), cb.IsChecked.ToString(), SummaryLabelName);
                 if (GetLabelNameFromTag(lbl.Tag.ToString()) == Constants.BroadcastInclination)
                 {
                     // The Model No combo box must sit exactly two rows below the broadcast
@@ -708,10 +712,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                     }
                     vm.EnableDisableIncOutputFilter(false);
                 }
-                string SummaryLabelName = (lbl.Tag != null) ? (GetSummaryLabelFromTag(lbl.Tag.ToString())) : string.Empty;
-                // A nullable bool prints "True", "False", or an empty string for null. "True" is
-                // what the checkbox creation tests for when a value is loaded back.
-                mainWindowObj.AddDatatoList(GetLabelNameFromTag(lbl.Tag.ToString()), cb.IsChecked.ToString(), cb.IsChecked.ToString(), SummaryLabelName);
             }
 
         }
