@@ -17,7 +17,14 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Classes
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Never raised: whether the command can run is not expected to change.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { }
+            remove { }
+        }
 
         public bool CanExecute(object parameter)
         {
