@@ -112,12 +112,17 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.FactoryImplement
         /// </summary>
         public bool CreateStandardFilter(List<Classes.StandardFilter> standFilter)
         {
-            foreach (Classes.StandardFilter filter in standFilter.Where(s => !library.Filters.Any(i => i.Id == s.Id)))
+            List<Classes.StandardFilter> added = standFilter.Where(s => !library.Filters.Any(i => i.Id == s.Id)).ToList();
+            foreach (Classes.StandardFilter filter in added)
             {
                 filter.Type = Constants.StandardFilter;
                 library.Filters.Add(filter);
             }
-            UpdateFilter();
+            // Every start runs this: the file is written only when a filter was added.
+            if (added.Count > 0)
+            {
+                UpdateFilter();
+            }
             return true;
         }
 
