@@ -94,8 +94,14 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                     string value = row.Data ?? row.DisplayValue;
                     if (option.ControlName == ControlConstants.ComboBox)
                     {
-                        // The Model Filters tab stores the item's description, not its SubOption.
-                        value = ConvertIntToHex(vm.GetValue(value, option.SelectedSubOptions).SubOption ?? value);
+                        // The Model Filters tab stores the item's description, not its SubOption. Text
+                        // that is neither, such as a "not applicable" message, is no value.
+                        string subOption = vm.GetValue(value, option.SelectedSubOptions).SubOption ?? option.SelectedSubOptions.FirstOrDefault(o => o.SubOption == value)?.SubOption;
+                        if (subOption == null)
+                        {
+                            continue;
+                        }
+                        value = ConvertIntToHex(subOption);
                     }
                     else if (option.LabelName == Constants.CanBroadcastRate)
                     {
