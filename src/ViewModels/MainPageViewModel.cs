@@ -1484,8 +1484,8 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// <summary>
         /// Starts a hidden cmd.exe in the given folder, runs "&lt;exe&gt;" -ab, and scans the
         /// output for the device address and baud rate. Returns ("", "") when neither is seen,
-        /// which SetupTars treats as a failed connection. The shell is told to exit and awaited
-        /// before returning.
+        /// which SetupTars treats as a failed connection. The shell is told to exit after the
+        /// command and awaited before returning.
         /// </summary>
         public Tuple<string, string> RunProcessGetAddress(string fileName)
         {
@@ -1506,6 +1506,9 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             // name.
             proc.StandardInput.WriteLine("cd " + fileName ?? "");
             proc.StandardInput.WriteLine(string.Format("{0} {1}", "\"" + SelectedCANExe + "\"", "-ab"));
+            // Told to exit after the command, so the output ends even when no line below is seen.
+            proc.StandardInput.WriteLine("exit");
+            proc.StandardInput.Flush();
 
             string address = "";
             string baudrate = "";
@@ -1533,8 +1536,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             }
 
             Tuple<string, string> getparameters = new Tuple<string, string>(address, baudrate);
-            proc.StandardInput.WriteLine("exit");
-            proc.StandardInput.Flush();
             proc.WaitForExit();
             proc.StandardInput.Close();
             proc.Close();
@@ -1542,8 +1543,8 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         }
 
         /// <summary>
-        /// Returns the running shell with the command already sent. The caller owns it: it must
-        /// read StandardOutput and then pass the process to KillProcess.
+        /// Returns the running shell with the command and exit already sent. The caller owns it:
+        /// it must read StandardOutput and then pass the process to KillProcess.
         /// </summary>
         public Process CreateAndRunProcess(string fileName, string command)
         {
@@ -1562,18 +1563,18 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             Process proc = Process.Start(startInfo);
             proc.StandardInput.WriteLine("cd " + fileName ?? "");
             proc.StandardInput.WriteLine(command);
+            // The shell exits after the command, so its output ends whatever the tool prints.
+            proc.StandardInput.WriteLine("exit");
             return proc;
         }
 
         /// <summary>
-        /// Ends the session by sending exit to the shell and blocking until the shell quits;
-        /// nothing is terminated by force.
+        /// Ends the session by blocking until the shell, already told to exit by
+        /// CreateAndRunProcess, quits; nothing is terminated by force.
         /// </summary>
         public void KillProcess(Process proc, string filePath)
         {
             // Kill connection
-            proc.StandardInput.WriteLine("exit");
-            proc.StandardInput.Flush();
             proc.WaitForExit();
             proc.StandardInput.Close();
             proc.Close();
