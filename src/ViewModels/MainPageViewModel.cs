@@ -373,7 +373,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             set
             {
                 selOrderAngleFilter = value;
-                RaisePropertyChanged("SelOrderangleFilter");
+                RaisePropertyChanged("SelOrderAngleFilter");
             }
         }
         public TARSDataItem SelCutOffFreqAngleFilter
@@ -699,7 +699,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             set
             {
                 showOldFirmPersonalityMsg = value;
-                RaisePropertyChanged("ShowOldFirmPersMsg");
+                RaisePropertyChanged("ShowOldFirmPersonalityMsg");
             }
         }
 
@@ -1779,7 +1779,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             // Set filter options and filter index.
             SaveFileDialog saveFileDialog = new SaveFileDialog();
 
-            saveFileDialog.InitialDirectory = Environment.SpecialFolder.Personal.ToString();
+            saveFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             saveFileDialog.Filter = Messages.AcceptedFiltersList;
 
             saveFileDialog.FilterIndex = 0;
@@ -1879,22 +1879,21 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                      *  Should not be exceeds 100
                      */
 
-                if (String.IsNullOrEmpty(BesselFilterInst.SelKalmanWeightText))
+                if (String.IsNullOrEmpty(BesselFilterInst.SelKalmanWeightText) || !double.TryParse(BesselFilterInst.SelKalmanWeightText, out double weight))
                 {
-                    // Both texts are tested for emptiness before either is parsed. Non-numeric
-                    // text still makes double.Parse below throw. DownloadToTars catches and logs
-                    // that, while SaveToHexSrec has no catch around this call.
+                    // Both texts are tested for emptiness and parsed before either range is
+                    // checked.
                     MessageBox.Show(Messages.AccelWeightValidation, Messages.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                     return string.Empty;
                 }
 
-                else if (String.IsNullOrEmpty(BesselFilterInst.SelWindowSizeText))
+                else if (String.IsNullOrEmpty(BesselFilterInst.SelWindowSizeText) || !double.TryParse(BesselFilterInst.SelWindowSizeText, out double windowSize))
                 {
                     MessageBox.Show(Messages.WindowSizeValidation, Messages.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                     return string.Empty;
                 }
-                else if (double.Parse(BesselFilterInst.SelKalmanWeightText) == 0
-                    || double.Parse(BesselFilterInst.SelKalmanWeightText) > 100
+                else if (weight == 0
+                    || weight > 100
                     || (BesselFilterInst.SelKalmanWeightText.Length - (BesselFilterInst.SelKalmanWeightText.IndexOf(".") == -1 ? 0 : BesselFilterInst.SelKalmanWeightText.IndexOf("."))) - 1 > 2 )
                 {
                     // Reached when the weight is 0, above 100, or has more than two digits after
@@ -1905,8 +1904,8 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                     MessageBox.Show(Messages.AccelWeightZeroValidation, Messages.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                     return string.Empty;
                 }
-                else if ( double.Parse(BesselFilterInst.SelWindowSizeText) == 0 
-                    || double.Parse(BesselFilterInst.SelWindowSizeText) > 5
+                else if (windowSize == 0
+                    || windowSize > 5
                     || (BesselFilterInst.SelWindowSizeText.Length - (BesselFilterInst.SelWindowSizeText.IndexOf(".") == -1 ? 0 : BesselFilterInst.SelWindowSizeText.IndexOf("."))) - 1 > 2 
                     || !Regex.IsMatch(BesselFilterInst.SelWindowSizeText, @"^\d+(?:\.\d)?[05]?$")
                     )
