@@ -44,6 +44,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             Transform3DGroup xyRotation = new Transform3DGroup();
             xyRotation.Children.Add(xRotation);
             xyRotation.Children.Add(yRotation);
+            rectangularModel.Transform = xyRotation;
             ModelVisual3D light = new ModelVisual3D();
             var directionalLight1 = new DirectionalLight();
             directionalLight1.Color = Color.FromRgb(255, 255, 255);

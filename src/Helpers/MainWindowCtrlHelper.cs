@@ -267,8 +267,13 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                                                         HelixViewport3DObj = Image3DHelper.ImportImage();
                                                     }
                                                     gridOrientation.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                                                    gridOrientation.Children.Add(CreateResetButton());
-                                                    gridOrientation.Children.Add(CreateSetAngleButton());
+                                                    // One Reset and one Apply Angle button for the
+                                                    // whole row.
+                                                    if (j == 0)
+                                                    {
+                                                        gridOrientation.Children.Add(CreateResetButton());
+                                                        gridOrientation.Children.Add(CreateSetAngleButton());
+                                                    }
                                                 }
                                                 gridOrientation.Children.Add(headerText);
                                                 gridOrientation.Children.Add(lstView);
@@ -307,7 +312,8 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                                                         lstView.IsEnabled = false;
                                                         textboxAngle.IsEnabled = false;
                                                     }
-                                                    gridOrientation.Loaded += GridOrientation_Loaded;
+                                                    if (j == 0)
+                                                        gridOrientation.Loaded += GridOrientation_Loaded;
                                                 }
                                                 if (selectedoption.LabelName == Constants.GyroscopeOrientation || selectedoption.LabelName == Constants.AccelerometerOrientation)
                                                 {
@@ -483,7 +489,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                             mainWindowObj.tabControl.Items.Add(new TabItem
                             {
                                 Header = item.Name,
-                                Content = grid,
+                                Content = scrollviewer,
                                 HorizontalContentAlignment = HorizontalAlignment.Center,
                                 HorizontalAlignment = HorizontalAlignment.Center,
                                 VerticalAlignment = VerticalAlignment.Top,
@@ -552,7 +558,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             // A single character is always let through so typing can begin. From two characters
             // on, the whole resulting text must be hex between 80 and F7. "80" is accepted, while
             // "7F" (127), "F8" (248) and "800" are rejected.
-            if (!int.TryParse(e.Text, NumberStyles.HexNumber, null, out _) || Convert.ToInt16(result, 16) < 128 || Convert.ToInt16(result, 16) > 247)
+            if (!int.TryParse(result, NumberStyles.HexNumber, null, out int n) || n < 128 || n > 247)
             {
                 if (result.Length > 1)
                 {
@@ -769,7 +775,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             TextBox tb = sender as TextBox;
-            string result = tb.Text.Insert(tb.SelectionStart, e.Text);
+            string result = tb.Text.Remove(tb.SelectionStart, tb.SelectionLength).Insert(tb.SelectionStart, e.Text);
             // Checks the text as it would read after insertion at the caret. It must be a whole
             // number from -180 to 180, or a lone "-" while a negative number is started. "18"
             // followed by "1" gives 181 and is rejected.
@@ -1403,11 +1409,11 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                 {
                     // Accepts hex 80 to F7, that is 128 to 247. Anything else turns the border red
                     // and leaves the slider where it was.
-                    if (int.TryParse(str, NumberStyles.HexNumber, null, out int n) && Convert.ToInt16(str, 16) >= 128 && Convert.ToInt16(str, 16) <= 247)
+                    if (int.TryParse(str, NumberStyles.HexNumber, null, out int n) && n >= 128 && n <= 247)
                     {
                         value.BorderBrush = Brushes.Gray;
                         value.ToolTip = "";
-                        _slider.Value = Convert.ToInt16(str, 16);
+                        _slider.Value = n;
                     }
                     else
                     {
