@@ -294,7 +294,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
 
             // The sensor fusion cell is read whether or not filters are enabled. Its hex value is
             // matched against list Ids as a decimal string.
-            var fusion = (eWorkSheet.Cells["G25"].Value).ToString();
+            var fusion = eWorkSheet.Cells["G25"].Value?.ToString();
             if (!string.IsNullOrEmpty(fusion)) 
             {
                 string sensorFusionVal = ConvertHexToInt(fusion);

@@ -242,13 +242,13 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 vm.LoadDefaultHexFile(filename);
                 mainWindowCtrlHelper.CreateNewDynamicData();
 
-                Mouse.OverrideCursor = Cursors.Arrow;
+                Mouse.OverrideCursor = null;
 
                 MessageBox.Show(Messages.Data_Loaded_Success_Msg, Messages.Success_Msg, MessageBoxButton.OK, MessageBoxImage.Information);
 
 
                 listbox.ItemsSource = vm.SelectedList;
-                Mouse.OverrideCursor = Cursors.Arrow;
+                Mouse.OverrideCursor = null;
 
             }
         }
