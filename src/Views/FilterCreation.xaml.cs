@@ -75,9 +75,9 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Views
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var input = sender as TextBox;
-            // Selected text is not removed here, so the integer-part check below is skipped while
+            // The typed text replaces the selection. The integer-part check below is skipped while
             // a selection exists.
-            var newText = input.Text.Insert(input.SelectionStart, e.Text);
+            var newText = input.Text.Remove(input.SelectionStart, input.SelectionLength).Insert(input.SelectionStart, e.Text);
 
             double myNumber = 0;
             if (!double.TryParse(newText, out myNumber) && newText != "-" && newText != ".")
@@ -132,7 +132,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Views
             var input = sender as TextBox;
             if (e.Key == Key.Back || e.Key == Key.Delete)
             {
-                if (input.Text.Length == input.SelectionLength || input.Text.Length == 1)
+                if (input.Text.Length == input.SelectionLength || (input.Text.Length == 1 && input.SelectionStart == (e.Key == Key.Back ? 1 : 0)))
                 {
                     e.Handled = true;
                     input.Text = "0";
