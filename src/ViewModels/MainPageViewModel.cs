@@ -1484,31 +1484,13 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// <summary>
         /// Starts a hidden cmd.exe in the given folder, runs "&lt;exe&gt;" -ab, and scans the
         /// output for the device address and baud rate. Returns ("", "") when neither is seen,
-        /// which SetupTars treats as a failed connection. The shell is told to exit after the
-        /// command and awaited before returning.
+        /// which SetupTars treats as a failed connection. The shell is awaited before returning.
         /// </summary>
         public Tuple<string, string> RunProcessGetAddress(string fileName)
         {
-            ProcessStartInfo startInfo = new ProcessStartInfo()
-            {
-                FileName = Environment.ExpandEnvironmentVariables("%SystemRoot%") + "\\System32\\cmd.exe",
-                UseShellExecute = false,
-                WindowStyle = ProcessWindowStyle.Hidden,
-                RedirectStandardInput = true,
-                Arguments = "–s –v –qn",
-                CreateNoWindow = true,
-                RedirectStandardOutput = true,
-                Verb = "runas"
-            };
-
-            Process proc = Process.Start(startInfo);
             // fileName is the folder holding the bootloader; the tool is then started by its bare
             // name.
-            proc.StandardInput.WriteLine("cd " + fileName ?? "");
-            proc.StandardInput.WriteLine(string.Format("{0} {1}", "\"" + SelectedCANExe + "\"", "-ab"));
-            // Told to exit after the command, so the output ends even when no line below is seen.
-            proc.StandardInput.WriteLine("exit");
-            proc.StandardInput.Flush();
+            Process proc = CreateAndRunProcess(fileName, string.Format("{0} {1}", "\"" + SelectedCANExe + "\"", "-ab"));
 
             string address = "";
             string baudrate = "";
@@ -1536,9 +1518,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             }
 
             Tuple<string, string> getparameters = new Tuple<string, string>(address, baudrate);
-            proc.WaitForExit();
-            proc.StandardInput.Close();
-            proc.Close();
+            KillProcess(proc, fileName);
             return getparameters;
         }
 
