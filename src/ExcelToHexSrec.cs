@@ -212,7 +212,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
         {
             // Flattens the selected options of every menu and keeps those whose LabelName equals
             // cellId.
-            var optionList = dynamicOptions.SelectMany(bar => bar.SelectedOptions, (bar, foo) => new { bar, foo }).Where(c => c.foo.LabelName == cellId).Select(c => c.foo);
+            var optionList = dynamicOptions.SelectMany(menuItem => menuItem.SelectedOptions, (menuItem, selectedOption) => new { menuItem, selectedOption }).Where(c => c.selectedOption.LabelName == cellId).Select(c => c.selectedOption);
 
             if (optionList == null) return "";
 
@@ -476,23 +476,23 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
             // with the high bit set come back negative, e.g. "0xFFFF" gives -1.
             int order = ConvertHexToInteger((eWorkSheet.Cells[orderCell].Value).ToString());
 
-            var ikstrValues = new List<double>();
+            var ikValues = new List<double>();
             // Six input coefficients sit in consecutive columns of the coefficient row, and five
             // output coefficients sit on the next row starting at the same column. For example,
             // "C40" reads C40..H40, then C41..G41.
             for (int i = 0; i < 6; i++)
             {
-                 ikstrValues.Add( Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
+                 ikValues.Add( Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
                 firstcol++;
             }
 
             firstcol = coefCell[0];
             row++;
 
-            var okstrValues = new List<double>();
+            var okValues = new List<double>();
             for (int i = 0; i < 5; i++)
             {
-                okstrValues.Add(Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
+                okValues.Add(Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
                 firstcol++;
             }
 
@@ -507,21 +507,21 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 {
                     int coefMatch = 0;
                     int ocoefmatch = 0;
-                    for (int i = 0; i < ikstrValues.Count; i++)
+                    for (int i = 0; i < ikValues.Count; i++)
                     {
                         // A coefficient matches when it agrees to 10 decimal places, so small
                         // floating-point differences from the sheet text do not prevent a match.
-                        if(Math.Round(item.Coefficients.Ivals[i],10) == Math.Round(ikstrValues[i],10) || item.Coefficients.Ivals[i] == ikstrValues[i])
+                        if(Math.Round(item.Coefficients.Ivals[i],10) == Math.Round(ikValues[i],10) || item.Coefficients.Ivals[i] == ikValues[i])
                         coefMatch++;
                     }
 
-                    for (int i = 0; i < okstrValues.Count; i++)
+                    for (int i = 0; i < okValues.Count; i++)
                     {
-                        if (Math.Round(item.Coefficients.OVals[i], 10) == Math.Round(okstrValues[i], 10) || item.Coefficients.OVals[i] == okstrValues[i])
+                        if (Math.Round(item.Coefficients.OVals[i], 10) == Math.Round(okValues[i], 10) || item.Coefficients.OVals[i] == okValues[i])
                             ocoefmatch++;
                     }
 
-                    if (coefMatch == ikstrValues.Count && ocoefmatch == okstrValues.Count && item.Order == order)
+                    if (coefMatch == ikValues.Count && ocoefmatch == okValues.Count && item.Order == order)
                     {
                         filterName = item.Name;
                         break;
@@ -569,7 +569,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
             var coefCell = filterConfig.Cells?.FirstOrDefault(i => i.Key == coeffCellKeyName).Value;
             var orderCell = filterConfig?.Cells?.FirstOrDefault(i => i.Key == orderKeyName).Value;
             int autoNo = GenerateNextAutoFilterNo();
-            var FilterSummaryRawInst = new FilterSummaryModel()
+            var autoFilter = new FilterSummaryModel()
             {
                 Name = Constants.Auto_Filter_Name +"-"+ autoNo,
                 Id = Guid.NewGuid().ToString(),
@@ -584,25 +584,25 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
             char firstcol = coefCell[0];
             int row = Convert.ToInt16(coefCell.Substring(1, coefCell.Length - 1));
 
-            FilterSummaryRawInst.Ik0 = Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ik1 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 1)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ik2 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 2)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ik3 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 3)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ik4 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 4)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ik5 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 5)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ik0 = Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString());
+            autoFilter.Ik1 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 1)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ik2 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 2)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ik3 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 3)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ik4 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 4)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ik5 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 5)).ToString()}{row}"].Value).ToString());
 
             firstcol = coefCell[0];
             row = row + 1;
-            FilterSummaryRawInst.Ok1 = Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ok2 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 1)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ok3 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 2)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ok4 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 3)).ToString()}{row}"].Value).ToString());
-            FilterSummaryRawInst.Ok5 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 4)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ok1 = Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString());
+            autoFilter.Ok2 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 1)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ok3 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 2)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ok4 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 3)).ToString()}{row}"].Value).ToString());
+            autoFilter.Ok5 = Convert.ToDouble((eWorkSheet.Cells[$"{((char)(firstcol + 4)).ToString()}{row}"].Value).ToString());
 
             // AddFilter adds the new filter to the collection. Callers reload the lists before
             // selecting it by name.
-            vm.helper.AddFilter(FilterSummaryRawInst);
-            return FilterSummaryRawInst.Name;
+            vm.helper.AddFilter(autoFilter);
+            return autoFilter.Name;
         }
 
 

@@ -820,9 +820,9 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             int Myrow = Grid.GetRow(g);
             int Mycol1 = Grid.GetColumn(g);
             Label lbl = (Label)GetGridElement(parentGrid, Myrow, Mycol1 - 1);
-            TextBlock textbblock = (TextBlock)GetGridElement(g, 0, Mycol);
+            TextBlock headerText = (TextBlock)GetGridElement(g, 0, Mycol);
             ListBox listBox = (ListBox)GetGridElement(g, 1, Mycol);
-            if (textbblock != null && !string.IsNullOrEmpty(textbblock.Text))
+            if (headerText != null && !string.IsNullOrEmpty(headerText.Text))
             {
                 StringBuilder sb1 = new StringBuilder();
                 StringBuilder sb2 = new StringBuilder();
@@ -899,7 +899,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                     // about Y. Yaw is always applied with its sign flipped. Children of a
                     // Transform3DGroup are applied in the order added, so reordering the Add calls
                     // changes the resulting pose.
-                    if (textbblock.Text == Constants.Roll)
+                    if (headerText.Text == Constants.Roll)
                     {
                         //3D
                         axis = new Vector3D(1, 0, 0);
@@ -916,7 +916,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                         transformGroupObj.Children.Add(rotateTransform3DNegativeObjZ);
                         transformGroupObj.Children.Add(rotateTransform3DNegativeObjX);
                     }
-                    else if (textbblock.Text == Constants.Pitch)
+                    else if (headerText.Text == Constants.Pitch)
                     {
                         //3D
                         axis = new Vector3D(0, 0, 1);
@@ -1045,7 +1045,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         /// <returns></returns>
         private Button CreateSetAngleButton()
         {
-            Button btnReset = new Button()
+            Button btnSetAngle = new Button()
             {
                 Name = "btnSetAngle",
                 Tag = "NextAngle",
@@ -1056,11 +1056,11 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                 Margin = new Thickness(5, 5, 0, 5),
                 Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#1D96E7")
             };
-            btnReset.Click += BtnSetAngle_Click;
-            btnReset.HorizontalAlignment = HorizontalAlignment.Right;
-            Grid.SetRow(btnReset, 3); // Row 3
-            Grid.SetColumn(btnReset, 2); // Col 1
-            return btnReset;
+            btnSetAngle.Click += BtnSetAngle_Click;
+            btnSetAngle.HorizontalAlignment = HorizontalAlignment.Right;
+            Grid.SetRow(btnSetAngle, 3); // Row 3
+            Grid.SetColumn(btnSetAngle, 2); // Col 1
+            return btnSetAngle;
         }
 
         /// <summary>
@@ -1395,13 +1395,13 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         /// <param name="e"></param>
         private void textboxSlider_Changed(object sender, TextChangedEventArgs e)
         {
-            TextBox value = sender as TextBox;
-            string str = value.Text != "" ? value.Text : "";
+            TextBox textbox = sender as TextBox;
+            string str = textbox.Text != "" ? textbox.Text : "";
             // The raw text is stored on every change, including invalid or empty input.
             vm.PreferredAddTextVal = str;
-            Grid g = value.Parent as Grid;
-            int myRow = Grid.GetRow(value);
-            int myCol = Grid.GetColumn(value);
+            Grid g = textbox.Parent as Grid;
+            int myRow = Grid.GetRow(textbox);
+            int myCol = Grid.GetColumn(textbox);
             Slider _slider = (Slider)GetGridElement(g, myRow, myCol - 1);
             if (_slider != null)
             {
@@ -1411,14 +1411,14 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                     // and leaves the slider where it was.
                     if (int.TryParse(str, NumberStyles.HexNumber, null, out int n) && n >= 128 && n <= 247)
                     {
-                        value.BorderBrush = Brushes.Gray;
-                        value.ToolTip = "";
+                        textbox.BorderBrush = Brushes.Gray;
+                        textbox.ToolTip = "";
                         _slider.Value = n;
                     }
                     else
                     {
-                        value.BorderBrush = Brushes.Red;
-                        value.ToolTip = Constants.PreferredAddressToolTip;
+                        textbox.BorderBrush = Brushes.Red;
+                        textbox.ToolTip = Constants.PreferredAddressToolTip;
                     }
                 }
                 else
@@ -1428,7 +1428,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                     // then emptied again, and that second change finds the slider already at 128,
                     // so it stops there.
                     _slider.Value = 128;
-                    value.Text = "";
+                    textbox.Text = "";
                 }
             }
         }

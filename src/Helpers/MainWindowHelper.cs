@@ -85,7 +85,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             innerFilterCntnr.Children.Add(uc);
             innerFilterCntnr.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-            System.Windows.Controls.ScrollViewer scrollViewerBOOL = new System.Windows.Controls.ScrollViewer
+            System.Windows.Controls.ScrollViewer scrollViewer = new System.Windows.Controls.ScrollViewer
             {
                 Content = innerFilterCntnr,
                 Style = (Style)mainWindowObj.FindResource("scrollViewerStyle"),
@@ -96,7 +96,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             TabItem tbItem = new TabItem
             {
                 Header = "Model Filters",
-                Content = scrollViewerBOOL,
+                Content = scrollViewer,
                 HorizontalContentAlignment = HorizontalAlignment.Center,
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Top,

@@ -1078,16 +1078,16 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
 
 
         /// <summary>
-        /// Returns the value stored under Vue by LoadDefaultHexFile. A missing key gives null,
+        /// Returns the value stored under labelName by LoadDefaultHexFile. A missing key gives null,
         /// because TryGetValue sets its out argument to null. An empty string comes back only while
         /// valuePairs is null. A null key makes the dictionary throw.
         /// </summary>
-        public string GetDefaultValues(string Vue)
+        public string GetDefaultValues(string labelName)
         {
             string defaultValue = "";
             if (valuePairs != null)
             {
-                valuePairs.TryGetValue(Vue, out defaultValue);
+                valuePairs.TryGetValue(labelName, out defaultValue);
                 return defaultValue;
             }
 
@@ -1450,10 +1450,10 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                 var inst = Process.GetProcessesByName("J1939 Bootloader.exe");
                 if (inst != null && inst.Count() > 0)
                 {
-                    foreach (var bale in inst)
+                    foreach (var bootloader in inst)
                     {
-                        bale.Kill();
-                        bale.Kill();
+                        bootloader.Kill();
+                        bootloader.Kill();
                     }
                 }
 
@@ -1987,22 +1987,22 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                 string Nstr = string.Empty;
                 string Dstr = string.Empty;
 
-                Tuple<List<double>, List<double>> List = null;
+                Tuple<List<double>, List<double>> coefficients = null;
 
                 // Gets the coeffiecients based on order selection.
                 if (orderDataItem != null)
                 {
                     // With no cut-off selected, -1 is passed, so only order 1 can match.
                     int cutOffFreqid = cutOffFreqDataItem != null ? Convert.ToInt16(cutOffFreqDataItem.Id) : -1;
-                    List = GetCoefficients(Convert.ToInt16(orderDataItem.Id), cutOffFreqid);
+                    coefficients = GetCoefficients(Convert.ToInt16(orderDataItem.Id), cutOffFreqid);
                 }
 
                 // Formates the coefiecients values to display on UI.
-                if (List != null && List.Item1 != null && List.Item2 != null)
+                if (coefficients != null && coefficients.Item1 != null && coefficients.Item2 != null)
                 {
-                    Nstr = "N Values: " + string.Join(", ", List.Item1.ToArray());
+                    Nstr = "N Values: " + string.Join(", ", coefficients.Item1.ToArray());
                 
-                    Dstr = "D Values: " + string.Join(", ", List.Item2.ToArray());
+                    Dstr = "D Values: " + string.Join(", ", coefficients.Item2.ToArray());
 
                     CoifficientStrings = new Tuple<string, string>(Nstr, Dstr);
                 }
@@ -2522,17 +2522,17 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         {
             if (this.SelFilterName != null)
             {
-                var IsAlreadyExist = this.AllFiltersSummary.FirstOrDefault(i => i.Name == this.SelFilterName?.Text);
-                if (IsAlreadyExist != null && IsAlreadyExist.Type == Constants.StandardFilter)
+                var selectedFilter = this.AllFiltersSummary.FirstOrDefault(i => i.Name == this.SelFilterName?.Text);
+                if (selectedFilter != null && selectedFilter.Type == Constants.StandardFilter)
                 {
                     MessageBox.Show("Standard filters cannot be deleted.", "Delete Filter", MessageBoxButton.OK);
                     return;
                 }
-                else if (this.BesselFilterInst?.SelIncOutputFilter?.Id == IsAlreadyExist?.Id
-                   || this.BesselFilterInst?.SelAccelInputFilter?.Id == IsAlreadyExist?.Id
-                   || this.BesselFilterInst?.SelAccelOutputFilter?.Id == IsAlreadyExist?.Id
-                   || this.BesselFilterInst?.SelGyroInputFilter?.Id == IsAlreadyExist?.Id
-                   || this.BesselFilterInst?.SelGyroOutputFilter?.Id == IsAlreadyExist?.Id)
+                else if (this.BesselFilterInst?.SelIncOutputFilter?.Id == selectedFilter?.Id
+                   || this.BesselFilterInst?.SelAccelInputFilter?.Id == selectedFilter?.Id
+                   || this.BesselFilterInst?.SelAccelOutputFilter?.Id == selectedFilter?.Id
+                   || this.BesselFilterInst?.SelGyroInputFilter?.Id == selectedFilter?.Id
+                   || this.BesselFilterInst?.SelGyroOutputFilter?.Id == selectedFilter?.Id)
                 {
                     MessageBox.Show("This filter cannot be deleted as it is currently being used in Model Filters.", "Delete Filter", MessageBoxButton.OK);
                     return;
