@@ -370,7 +370,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 // off.
                 if (gyroOff == "0")
                 {
-                    vm.BesselFilterInst.SelGyroFormat = vm.BesselFilterInst.GyroFormatList.FirstOrDefault(i => i.Id == "Off");
+                    vm.BesselFilterInst.SelGyroFormat = vm.BesselFilterInst.GyroFormatList.FirstOrDefault(i => i.Id == Constants.Filter_Off_Key);
                     vm.BesselFilterInst.IsSelGyroOutputFilterEnabled = false;
                 }
                 else
@@ -417,7 +417,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 // format cell is parsed regardless.
                 if (accelOff == "0")
                 {
-                    vm.BesselFilterInst.SelAccelFormat = vm.BesselFilterInst.AccelFormatList.FirstOrDefault(i => i.Id == "Off");
+                    vm.BesselFilterInst.SelAccelFormat = vm.BesselFilterInst.AccelFormatList.FirstOrDefault(i => i.Id == Constants.Filter_Off_Key);
                     vm.BesselFilterInst.IsSelAccelOutputFilterEnabled = false;
                 }
                 else
@@ -575,7 +575,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 Id = Guid.NewGuid().ToString(),
                 Description = Messages.Auto_Filter_Desc,
                 Order = ConvertHexToInteger((eWorkSheet.Cells[orderCell].Value)?.ToString()),
-                Type = "AutoFilter",
+                Type = Constants.AutoFilter_Type,
                 CreatedDate = DateTime.Now
             };
 

@@ -268,7 +268,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
         {
             // Items are assumed to be DataList. Choosing the ModelFilter row runs MainPageCommand
             // and then opens the Model Filters tab.
-            if (e.AddedItems !=null && e.AddedItems.Count > 0 && ((DataList)e.AddedItems[0]).SectionName == "ModelFilter")
+            if (e.AddedItems !=null && e.AddedItems.Count > 0 && ((DataList)e.AddedItems[0]).SectionName == Constants.Model_Filters_SecName)
             {
                 vm.MainPageCommand.Execute(null);
                 tabControl.SelectedIndex = 2;

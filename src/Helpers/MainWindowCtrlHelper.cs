@@ -121,7 +121,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                                         // With filters on, this row is hidden but still takes its
                                         // row index and still selects its default, so the summary
                                         // keeps receiving it.
-                                        if (vm.EnableFilters && selectedoption.LabelName == "Sensor Fusion Model")
+                                        if (vm.EnableFilters && selectedoption.LabelName == Constants.ModelNo)
                                         {
                                             comboB.Visibility = Visibility.Collapsed;
                                             label.Visibility = Visibility.Collapsed;
@@ -307,7 +307,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                                                     }
                                                     // Only Yaw starts editable. Apply Angle opens the
                                                     // other columns one at a time.
-                                                    if (subOption.SubOptionDescription.Trim() != "Yaw")
+                                                    if (subOption.SubOptionDescription.Trim() != Constants.Yaw)
                                                     {
                                                         lstView.IsEnabled = false;
                                                         textboxAngle.IsEnabled = false;
@@ -618,7 +618,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             // handlers still find the row even when its text is cleared below.
             CheckBox chb = new CheckBox() { Style = (Style)mainWindowObj.FindResource("checkBoxstyle"), Content = label.Content.ToString().Replace("{deg}", "°"), Margin = new Thickness(0, 15, 0, 0) };
             // The window keeps a reference to this checkbox.
-            if (GetLabelNameFromTag(label.Tag.ToString()) == "Broadcast Pitch & Roll Angles")
+            if (GetLabelNameFromTag(label.Tag.ToString()) == Constants.BroadcastInclination)
             {
                 label.Content = "Broadcast Signals";
                 mainWindowObj.ChbBroadstInlination = chb;
@@ -740,7 +740,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                 mainWindowObj.AddDatatoList(GetLabelNameFromTag(lbl.Tag.ToString()), tb.Text, tb.Text, SummaryLabelName);
             }
             //Added special condition to put file name in the Summary data
-            if (GetLabelNameFromTag(lbl.Tag.ToString()) == "Personality File")
+            if (GetLabelNameFromTag(lbl.Tag.ToString()) == Constants.UserListing)
             {
                 // The personality file row also names the summary file, with ".hex" appended.
                 mainWindowObj.txtSummaryFileName.Text = "Summary: " + tb.Text + ".hex";

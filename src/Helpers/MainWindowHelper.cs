@@ -111,7 +111,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             if (e.AddedItems.Count > 0 && (TARSDataItem)e.AddedItems[0] != null)
             {
                 // The item's Text is used both as the display value and as the stored value.
-                mainWindowObj.AddDatatoList("Sensor Fusion Model", ((TARSDataItem)e.AddedItems[0]).Text, ((TARSDataItem)e.AddedItems[0]).Text, "Sensor Fusion Model");
+                mainWindowObj.AddDatatoList(Constants.Sensor_Fusion_Model_SecName, ((TARSDataItem)e.AddedItems[0]).Text, ((TARSDataItem)e.AddedItems[0]).Text, Constants.Sensor_Fusion_Model_SummarySecName);
                 mainWindowObj.listbox.ItemsSource = vm.SelectedList;
             }
         }

@@ -1476,7 +1476,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// </summary>
         private void CopyTheDefaultHexFileToDocsFolder()
         {
-            string fileName = Constants.DefaultAssestFilePath + "\\Assets\\Files\\32332721.hex";
+            string fileName = Constants.DefaultHexFilePath;
             string sucFileName = Constants.AppProgramDataFolder + "32332721.hex"; ;
             File.Copy(fileName, sucFileName, true);
         }
@@ -1820,7 +1820,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             {
                 #region User listing
                 //All fields cannot be null or empty.
-                var satref = SelectedList.FirstOrDefault(item => item.SectionName == "Personality File");
+                var satref = SelectedList.FirstOrDefault(item => item.SectionName == Constants.UserListing);
                 if (satref != null)
                 {
                     // Data is trimmed before the test, so whitespace-only text counts as empty.
@@ -2110,7 +2110,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             // SensorFusionList as it was.
             var product = this.ItemsList.MenuItems.FirstOrDefault(i => i.Name == "Product");
 
-            var filter = product.SelectedOptions.FirstOrDefault(i => i.LabelName == "Sensor Fusion Model");
+            var filter = product.SelectedOptions.FirstOrDefault(i => i.LabelName == Constants.ModelNo);
 
             if (filter != null && filter.SelectedSubOptions != null)
             {
@@ -2570,7 +2570,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             if (input)
                 BesselFilterInst.SelInclinationFormat = BesselFilterInst.InclinationFormatList.FirstOrDefault(i => i.Id == "0");
             else
-                BesselFilterInst.SelInclinationFormat = BesselFilterInst.InclinationFormatList.FirstOrDefault(i => i.Id == "Off");
+                BesselFilterInst.SelInclinationFormat = BesselFilterInst.InclinationFormatList.FirstOrDefault(i => i.Id == Constants.Filter_Off_Key);
         }
         #endregion
     }
