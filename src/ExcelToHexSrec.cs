@@ -337,7 +337,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
 
                 var formatint = ConvertHexToInt((eWorkSheet.Cells[format].Value).ToString());
 
-                vm.BesselFilterInst.SelInclinationFormat = vm.BesselFilterInst.InclinationFormatList.FirstOrDefault(i => i.Id == formatint.ToString());
+                vm.BesselFilterInst.SelInclinationFormat = vm.BesselFilterInst.InclinationFormatList.FirstOrDefault(i => i.Id == formatint);
                 var filter = GetFilterName(eWorkSheet, vm.ItemsList.Modelfilter.InclinationFilters, "outputFilterCell", "order");
 
                 if (string.IsNullOrEmpty(filter))
@@ -375,7 +375,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 }
                 else
                 {
-                    vm.BesselFilterInst.SelGyroFormat = vm.BesselFilterInst.GyroFormatList.FirstOrDefault(i => i.Id == formatint.ToString());
+                    vm.BesselFilterInst.SelGyroFormat = vm.BesselFilterInst.GyroFormatList.FirstOrDefault(i => i.Id == formatint);
                     vm.BesselFilterInst.IsSelGyroOutputFilterEnabled = true;
                 }
 
@@ -422,7 +422,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 }
                 else
                 {
-                    vm.BesselFilterInst.SelAccelFormat = vm.BesselFilterInst.AccelFormatList.FirstOrDefault(i => i.Id == formatint.ToString());
+                    vm.BesselFilterInst.SelAccelFormat = vm.BesselFilterInst.AccelFormatList.FirstOrDefault(i => i.Id == formatint);
                     vm.BesselFilterInst.IsSelAccelOutputFilterEnabled = true;
                 }
 
@@ -495,8 +495,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
                 okValues.Add(Convert.ToDouble((eWorkSheet.Cells[$"{firstcol.ToString()}{row}"].Value).ToString()));
                 firstcol++;
             }
-
-            var comparer = new CoefComparer();
 
             if (vm.FilterSummaryRaw?.Filters != null)
             {

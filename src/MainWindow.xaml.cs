@@ -80,9 +80,8 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
 
             // The view model is filled from the default files before CreateNewDynamicData runs.
             // Open_Click keeps the same order after loading a file.
-            var sensorFusionPath = Constants.DefaultControlsLoadPath;
-            this.filename = filename = Constants.DefaultHexFilePath;
-            vm.LoadDynamicDataFromConfig(sensorFusionPath);
+            filename = Constants.DefaultHexFilePath;
+            vm.LoadDynamicDataFromConfig(Constants.DefaultControlsLoadPath);
 
             vm.CreateStandardFilters();
             vm.InitializeBesselFiltersummary();
@@ -232,8 +231,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig
             {
                 IsReadorOpen = true;
                 // Open document 
-                string m_filename = dlg.FileName;
-                filename = m_filename;
+                filename = dlg.FileName;
                 // SafeFileName holds the file name without its folder.
                 txtSummaryFileName.Text = "Summary: " + dlg.SafeFileName;
 

@@ -53,7 +53,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             directionalLight1.Direction = new Vector3D(0, 0, -1);
             light.Content = directionalLight1;
             helixViewPort.Children.Clear();
-            helixViewPort.Children.Clear();
             helixViewPort.Children.Add(light);
             helixViewPort.Camera = new PerspectiveCamera { Position = new Point3D(0, 0, 10) };
             helixViewPort.Children.Add(rectangularModel);

@@ -317,7 +317,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                                                 }
                                                 if (selectedoption.LabelName == Constants.GyroscopeOrientation || selectedoption.LabelName == Constants.AccelerometerOrientation)
                                                 {
-                                                    lstView.SelectedItem = vm.GetValueForGyroAndAcc(defaults[j].ToString(), subOption.SelectedSubSubOptions);
+                                                    lstView.SelectedItem = vm.GetValueForGyroAndAcc(defaults[j], subOption.SelectedSubSubOptions);
                                                 }
                                                 j++;
                                             }
@@ -519,7 +519,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         private void TextBox_LostMouseCapture(object sender, RoutedEventArgs e)
         {
             TextBox tb = sender as TextBox;
-            string str = tb.Text != "" ? tb.Text : "";
+            string str = tb.Text;
 
             if (!string.IsNullOrEmpty(str))
             {
@@ -575,7 +575,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         private void TextBox_PreviewTextInput1(object sender, TextCompositionEventArgs e)
         {
             TextBox tb = sender as TextBox;
-            tb.Text.Insert(tb.SelectionStart, e.Text);
             // Characters matching this pattern are blocked, so the pattern lists what is not
             // allowed.
             if (Regex.IsMatch(e.Text, Constants.Persty_Fil_RegEx))
@@ -680,7 +679,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             CheckBox cb = sender as CheckBox;
             Grid gr = cb.Parent as Grid;
             int gridRow = Grid.GetRow(cb);
-            int gridCol = Grid.GetColumn(cb);
             Label lbl = (Label)GetGridElement(gr, gridRow, 0);
             // This condition is only for Broad Components Label, Dropdown columns and rows
             if (lbl != null)
@@ -732,7 +730,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             TextBox tb = sender as TextBox;
             Grid gridCtrl = tb.Parent as Grid;
             int gridRow = Grid.GetRow(tb);
-            int gridCol = Grid.GetColumn(tb);
             Label lbl = (Label)GetGridElement(gridCtrl, gridRow, 0);
             if (lbl != null)
             {
@@ -886,7 +883,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                         angleVal = "0";
                     }
 
-                    TransformGroup transformGroup = new TransformGroup();
                     Vector3D axis = new Vector3D();
                     double angle = 0;
                     RotateTransform3D rotateTransform3DNegativeObjX = null;
@@ -1270,7 +1266,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
             TextBox textBox = (TextBox)GetGridElement(grid, 2, _currentItemColIndex);
             // Runs only for a real selection. Clearing the selection (SelectedIndex -1, as
             // MakeListBoxItemSelected does) does nothing here.
-            if (lblRow != null && !string.IsNullOrEmpty(lblRow.Text) && (sender as ListBox).SelectedIndex != -1)
+            if (lblRow != null && !string.IsNullOrEmpty(lblRow.Text) && listview.SelectedIndex != -1)
             {
                 StringBuilder sb1 = new StringBuilder();
                 StringBuilder sb2 = new StringBuilder();
@@ -1326,7 +1322,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                 if (HelixViewport3DObj != null && GetLabelNameFromTag(lbl.Tag.ToString()) == Constants.Orientation)
                 {
                     string angleVal1 = "";
-                    TransformGroup transformGroup = new TransformGroup();
                     Vector3D axis = new Vector3D();
                     double angle1 = 0;
                     angleVal1 = ((SelectedSubOptions)e.AddedItems[0]).SubOptionDescription;
@@ -1381,7 +1376,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                 else
                 {
                     // For example, 3 shows "30". That text is also what the summary receives.
-                    tb1.Text = Convert.ToString((Convert.ToDouble(sl.Value) * 10));
+                    tb1.Text = Convert.ToString(sl.Value * 10);
                 }
             }
             string SummaryLabelName = lbl.Tag != null ? GetSummaryLabelFromTag(lbl.Tag.ToString()) : string.Empty;
@@ -1396,7 +1391,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         private void textboxSlider_Changed(object sender, TextChangedEventArgs e)
         {
             TextBox textbox = sender as TextBox;
-            string str = textbox.Text != "" ? textbox.Text : "";
+            string str = textbox.Text;
             // The raw text is stored on every change, including invalid or empty input.
             vm.PreferredAddTextVal = str;
             Grid g = textbox.Parent as Grid;

@@ -108,7 +108,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         {
             // Clearing the selection raises the event with no added items, so there is nothing to
             // add to the summary.
-            if (e.AddedItems.Count > 0 && (TARSDataItem)e.AddedItems[0] != null)
+            if (e.AddedItems.Count > 0 && e.AddedItems[0] != null)
             {
                 // The item's Text is used both as the display value and as the stored value.
                 mainWindowObj.AddDatatoList(Constants.Sensor_Fusion_Model_SecName, ((TARSDataItem)e.AddedItems[0]).Text, ((TARSDataItem)e.AddedItems[0]).Text, Constants.Sensor_Fusion_Model_SummarySecName);
@@ -180,7 +180,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         /// </summary>
         private void RemoveItemFromSummary(string sectionName)
         {
-            DataList item = vm.SelectedList.FirstOrDefault<DataList>(i => i.SectionName == sectionName);
+            DataList item = vm.SelectedList.FirstOrDefault(i => i.SectionName == sectionName);
             if (item != null)
             {
                 vm.SelectedList.Remove(item);
@@ -188,8 +188,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         }
         private DataList GetSummaryItem(string sectionName)
         {
-            DataList item = vm.SelectedList.FirstOrDefault<DataList>(i => i.SectionName == sectionName);
-            return item;
+            return vm.SelectedList.FirstOrDefault(i => i.SectionName == sectionName);
         }
         /// <summary>
         /// Replaces any row with the same SectionName, so repeated refreshes keep one row per
@@ -197,7 +196,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
         /// </summary>
         private void AddModelFilteritemToSummary(string summarySectionName, string sectionName, string displayVal)
         {
-            DataList item = vm.SelectedList.FirstOrDefault<DataList>(i => i.SectionName == sectionName);
+            DataList item = vm.SelectedList.FirstOrDefault(i => i.SectionName == sectionName);
             if (item != null)
             {
                 vm.SelectedList.Remove(item);

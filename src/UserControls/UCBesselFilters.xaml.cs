@@ -112,7 +112,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.UserControls
         private void cmbAccelWeight_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
             var txtBox = (ComboBox)sender;
-            var decimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator;
             double entryValueAsDouble;
             var newValue = txtBox.Text + e.Text;
             if (!double.TryParse(newValue, out entryValueAsDouble))
@@ -128,7 +127,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.UserControls
         private void cbmWindowSize_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var txtBox = (ComboBox)sender;
-            var decimalSeparator = System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator;
             double entryValueAsDouble;
             var newValue = txtBox.Text + e.Text;
             if (!double.TryParse(newValue, out entryValueAsDouble))

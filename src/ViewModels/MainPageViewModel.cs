@@ -741,8 +741,6 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             filterCoefOvalList.AddRange(new double[] { FilterSummary.Ok1, FilterSummary.Ok2, FilterSummary.Ok3, FilterSummary.Ok4, FilterSummary.Ok5 });
 
 
-            CoefComparer comparer = new CoefComparer();
-
             if (this.FilterSummaryRaw?.Filters != null)
             {
                 foreach (var model in FilterSummaryRaw?.Filters)
@@ -1316,13 +1314,11 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                         Process versionProc = CreateAndRunProcess(AssetPath, string.Format("{0} {1}", "\"" + SelectedCANExe + "\"", ("-b" + getparameters.Item2 + " -I -A" + getparameters.Item1 ?? "")));
                         var versionParam = new[] { "AppRev", "Barcode", "BootRev" };
                         versionValues = new ObservableCollection<ReadInfoValues>(); //Clear the version values.
-                        StringBuilder sb = new StringBuilder();
 
                         while (!versionProc.StandardOutput.EndOfStream)
                         {
                             var line = versionProc.StandardOutput.ReadLine();
                             log.Info(line);
-                            sb.Append(line);
                             if (versionParam.Any(line.Contains))
                             {
                                 // Only the parts before and after the first ':' are kept, so text
@@ -1476,9 +1472,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// </summary>
         private void CopyTheDefaultHexFileToDocsFolder()
         {
-            string fileName = Constants.DefaultHexFilePath;
-            string sucFileName = Constants.AppProgramDataFolder + "32332721.hex"; ;
-            File.Copy(fileName, sucFileName, true);
+            File.Copy(Constants.DefaultHexFilePath, Constants.AppProgramDataFolder + "32332721.hex", true);
         }
 
         /// <summary>
@@ -1495,11 +1489,9 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             string address = "";
             string baudrate = "";
 
-            StringBuilder sb = new StringBuilder();
             while (!proc.StandardOutput.EndOfStream)
             {
                 var line = proc.StandardOutput.ReadLine();
-                sb.Append(line);
                 // The address line has to come before the BaudRate line, because reading stops at
                 // BaudRate.
                 if (line.Contains("address"))
@@ -1567,11 +1559,9 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// </summary>
         public void AddDatatoList(string Label, string Value, string DisplayString, string SummaryLabel)
         {
-            string Name = Label;
-
             if (SelectedList != null)
             {
-                var existingName = SelectedList.Where(v => v.SectionName == Name).FirstOrDefault();
+                var existingName = SelectedList.Where(v => v.SectionName == Label).FirstOrDefault();
 
                     if (existingName != null)
                     {
@@ -1583,7 +1573,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                     if (SelectedList == null || existingName == null)
                         SelectedList.Add(new DataList()
                         {
-                            SectionName = Name,
+                            SectionName = Label,
                             Data = Value,
                             DisplayValue = DisplayString,
                             SummarySectionName = SummaryLabel
@@ -1596,7 +1586,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
                 {
                     new DataList()
                     {
-                        SectionName = Name,
+                        SectionName = Label,
                         Data = Value,
                         DisplayValue = DisplayString,
                         SummarySectionName = SummaryLabel
@@ -1636,7 +1626,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         public bool IsTextAllowed(string text)
         {
             Regex regex = new Regex(@"\-{0\,1}\d*");
-            return regex.IsMatch(text); ;
+            return regex.IsMatch(text);
         }
 
         /// <summary>
@@ -1957,7 +1947,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
         /// <summary>
         /// Order 1 matches the first config entry of order 1 whatever its cut-off; higher orders
         /// need both order and cut-off to match. Returns null when the config has no coefficient
-        /// list. When no entry matches, reading filter.DValues throws, and FrameCoefficientsString
+        /// list. When no entry matches, reading its values throws, and FrameCoefficientsString
         /// catches that and shows empty text.
         /// </summary>
         public Tuple<List<double>, List<double>> GetCoefficients(int Order, int CutOffFreq)
@@ -1966,8 +1956,7 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
             if (this.ItemsList != null && this.ItemsList.Modelfilter != null && this.ItemsList.Modelfilter.Coefficients != null)
             {
                 Coefficient filter = this.ItemsList.Modelfilter.Coefficients.FirstOrDefault(i => (i.Order == Order && Order == 1) || (i.Order == Order && i.CutOffFreq == CutOffFreq));
-                List<double> dVals = filter.DValues;
-                coeffiecientsInst = new Tuple<List<double>, List<double>>(filter.NValues, dVals);
+                coeffiecientsInst = new Tuple<List<double>, List<double>>(filter.NValues, filter.DValues);
             }
 
             return coeffiecientsInst;
