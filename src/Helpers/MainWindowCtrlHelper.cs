@@ -278,10 +278,10 @@ namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.Helpers
                                                 gridOrientation.Children.Add(headerText);
                                                 gridOrientation.Children.Add(lstView);
                                                 // The handler is attached before the default is
-                                                // selected at 241, so the default selection runs it.
+                                                // selected below, so the default selection runs it.
                                                 // For Orientation the text box must already be in
-                                                // the grid (added at 236) for that to reach the
-                                                // summary.
+                                                // the grid (added just before the selection) for that
+                                                // to reach the summary.
                                                 lstView.SelectionChanged += new SelectionChangedEventHandler(_listViewOrientation_SelectionChanged);
                                                 if (selectedoption.LabelName.ToUpper() == Constants.Orientation.ToUpper())
                                                 {
