@@ -1,6 +1,3 @@
-using System.Windows;
-using System.Windows.Media.Media3D;
-
 namespace SOLDAZO.TORDALOR.TELRETOR.TARSConfig.ViewModels
 {
     public class ReadInfoValues
